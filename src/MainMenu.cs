@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class MainMenu : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    void Policy()
+    {
+        Application.OpenURL("");
+    }
+
+    void More()
+    {
+        Application.OpenURL("");
+    }
+
+    void Next()
+    {
+        Application.LoadLevel(Application.loadedLevel + 1);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}

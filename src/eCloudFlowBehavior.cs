@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum eCloudFlowBehavior
+{
+	SwitchLeftRight,
+	FlowTheSameWay
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum eMoveMethod
+{
+    LeftRight,
+    UpDown,
+    CircularXY_Clockwise,
+    CircularXY_CounterClockwise,
+    CircularXZ_Clockwise,
+    CircularXZ_CounterClockwise,
+    CircularYZ_Clockwise,
+    CircularYZ_CounterClockwise
+};

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Rotstion : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        float value = rotationvalue * -1;
+        gameObject.transform.Rotate(new Vector3(0, 0, value));
+        iTween.RotateTo(gameObject, iTween.Hash("z", rotationvalue, "time", time, "looptype", "pingpong", "easetype", iTween.EaseType.linear));
+    }
+    public float rotationvalue;
+    public float time=0.5f;
+    // Update is called once per frame
+    void Update () {
+		
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace tk2dRuntime
+{
+	public interface ISpriteCollectionForceBuild
+	{
+		/// <summary>
+		/// Lets a collection rebuild only the objects that report using it.
+		/// </summary>
+		bool UsesSpriteCollection(tk2dSpriteCollectionData spriteCollection);
+        void ForceBuild();
+	}	
+}

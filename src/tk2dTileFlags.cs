@@ -1,0 +1,15 @@
+using System;
+
+using UnityEngine;
+
+    /// <summary>
+    /// Flags sit in the high byte, leaving lower bits free, so they combine by OR.
+    /// </summary>
+    [Flags]
+    public enum tk2dTileFlags
+    {
+        None = 0x0,
+        FlipX = 0x1000000,
+        FlipY = 0x2000000,
+        Rot90 = 0x4000000,
+    };
