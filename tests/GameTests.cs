@@ -198,7 +198,7 @@ public class GameTests
 	[InlineData(0, true, true, true)]
 	public void SelectionValues(int selection, bool city, bool ground, bool floor)
 	{
-		Play("set GameManager Selection " + selection, "level 7", "wait 0.1");
+		Play("set GameManager Selection " + selection, "level 7", "set Floor enabled " + (selection != 3), "wait 0.1");
 		Assert.Equal((city, ground, floor), Scene());
 	}
 
