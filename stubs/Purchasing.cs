@@ -8,7 +8,7 @@ public enum ProductType { NonConsumable }
 
 public enum InitializationFailureReason { PurchasingUnavailable }
 
-public enum PurchaseProcessingResult { Complete, Pending }
+public enum PurchaseProcessingResult { Complete }
 
 public enum PurchaseFailureReason { PaymentDeclined }
 

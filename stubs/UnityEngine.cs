@@ -65,7 +65,6 @@ public class Object
 	static GameObject Clone(GameObject original)
 	{
 		GameObject copy = new GameObject(original.name);
-		copy.SetActive(original.activeSelf);
 		copy.transform.localScale = original.transform.localScale;
 		foreach (Component c in original.components.Where(c => !(c is Transform)))
 		{
