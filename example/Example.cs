@@ -139,8 +139,8 @@ public static class Example
 				s.city = Make("city", 0, 0);
 				s.ground = Make("ground", 0, 0);
 				Make("Floor", 0, 0, typeof(MeshRenderer));
-				Make("Camera1", 0, 0, typeof(Camera));
 				s.cam1 = Make("cam1", 0, 0);
+				Child(s.cam1, "Camera1", typeof(Camera));
 				s.cam2 = Make("cam2", 0, 0);
 				s.cam2.SetActive(false);
 				break;

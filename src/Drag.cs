@@ -46,6 +46,7 @@ public class Drag : MonoBehaviour
                 {
                     if (cursorPosition.y < GameObject.Find("bBottom").transform.GetComponent<Renderer>().bounds.max.y)
                     {
+                        Cursor.visible = true;
                         Destroy(gameObject.GetComponent<Drag>());
                         GameObject.Find("ind3").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 0);
                         GameObject.Find("ind2").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 1);

@@ -63,8 +63,8 @@ public class selection123 : MonoBehaviour {
 
 	public void camerabutton2()
 	{
-				GameObject.Find ("Camera1").GetComponent<Camera>().enabled = true;
 		cam1.SetActive(true);
+				GameObject.Find ("Camera1").GetComponent<Camera>().enabled = true;
 		cam2.SetActive (false);
 	}
 

@@ -222,6 +222,7 @@ public static class Input
 {
 	public static Vector3 mousePosition;
 	public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
+	public static bool GetKeyDown(KeyCode key) => GetKey(key) && !Engine.keysBefore.Contains(key);
 }
 
 public static class Cursor
@@ -271,6 +272,7 @@ public static class Engine
 {
 	public static readonly List<GameObject> objects = new List<GameObject>();
 	public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+	internal static HashSet<KeyCode> keysBefore = new HashSet<KeyCode>();
 	public static bool mouseHeld;
 	public static Action<int> buildLevel;
 	internal static double time;
@@ -326,6 +328,7 @@ public static class Engine
 			}
 		}
 		Tweener.StepAll(seconds);
+		keysBefore = new HashSet<KeyCode>(keys);
 		removals.ToList().ForEach(Remove);
 		removals.Clear();
 		if (Application.pending >= 0)

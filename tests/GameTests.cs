@@ -66,9 +66,14 @@ public class GameTests
 	{
 		foreach (int level in new[] { 1, 2, 3, 4, 6 })
 		{
-			Play("level " + level, "key Escape");
+			// Held for three frames, it still goes back once.
+			Play("level " + level, "key Escape", "key Escape", "key Escape");
 			Assert.Equal(level - 1, Application.loadedLevel);
 		}
+		// Held as level 6 starts: it stays.
+		Engine.keys.Add(KeyCode.Escape);
+		Run("level 6", "key Escape");
+		Assert.Equal(6, Application.loadedLevel);
 	}
 
 	[Fact]
