@@ -221,8 +221,7 @@ public enum KeyCode { Escape }
 public static class Input
 {
 	public static Vector3 mousePosition;
-	public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
-	public static bool GetKeyDown(KeyCode key) => GetKey(key) && !Engine.keysBefore.Contains(key);
+	public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key) && !Engine.keysBefore.Contains(key);
 }
 
 public static class Cursor
