@@ -51,7 +51,7 @@ public class Drag : MonoBehaviour
                         GameObject.Find("ind3").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 0);
                         GameObject.Find("ind2").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 1);
 
-                        gameObject.transform.DOMove(new Vector2(0.13f,-1.3f), 0.5f).SetEase(Ease.Linear); ;
+                        gameObject.transform.DOMove(new Vector2(0.13f,-1.3f), 0.5f).SetEase(Ease.Linear);
 
                     }
                 }

@@ -4,8 +4,7 @@ public class Rotstion : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        float value = rotationvalue * -1;
-        gameObject.transform.Rotate(new Vector3(0, 0, value));
+        gameObject.transform.Rotate(new Vector3(0, 0, -rotationvalue));
         iTween.RotateTo(gameObject, iTween.Hash("z", rotationvalue, "time", time, "looptype", "pingpong", "easetype", iTween.EaseType.linear));
     }
     public float rotationvalue;

@@ -73,7 +73,7 @@ public class SceneFive : MonoBehaviour
                 GameManager.Instance.i--;
             }
         }
-        GameObject go = (GameObject)Instantiate(Balloons[balloonIndex], new Vector2(Random.Range(-4, 4), -5), Quaternion.identity);
+        GameObject go = Instantiate(Balloons[balloonIndex], new Vector2(Random.Range(-4, 4), -5), Quaternion.identity);
         if (balloonIndex == 0)
         {
             go.transform.GetChild(2).GetComponent<tk2dSprite>().spriteId = GameManager.Instance.i;

@@ -64,7 +64,7 @@ public class selection123 : MonoBehaviour {
 	public void camerabutton2()
 	{
 		cam1.SetActive(true);
-				GameObject.Find ("Camera1").GetComponent<Camera>().enabled = true;
+		GameObject.Find ("Camera1").GetComponent<Camera>().enabled = true;
 		cam2.SetActive (false);
 	}
 
