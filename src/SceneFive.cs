@@ -14,11 +14,11 @@ public class SceneFive : MonoBehaviour
     void Start()
     {
         InvokeRepeating("Spawning", 5, 1);
-        StartCoroutine(waitfor2sec());
+        StartCoroutine(PlayIntro());
     }
 
 
-    IEnumerator waitfor2sec()
+    IEnumerator PlayIntro()
     {
         iTween.MoveTo(GameObject.Find("D_intro"), iTween.Hash("x", 0, "y", 0, "easetype", iTween.EaseType.easeOutBounce));
         yield return new WaitForSeconds(3);
