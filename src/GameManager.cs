@@ -5,7 +5,7 @@ public class GameManager : MonoBehaviour
     public static GameManager Instance;
     public Vector3 oldPos;
     public bool b_isRateCall;
-    public int i;
+    public int spriteId;
     public int Selection;
 
     void Awake()

@@ -57,26 +57,26 @@ public class SceneFive : MonoBehaviour
     {
         int balloonIndex = Random.Range(0, 2);
         int colorIndex = Random.Range(0, 4);
-        GameManager.Instance.i = Random.Range(0, 16);
-        if (GameManager.Instance.i == 4 || GameManager.Instance.i == 9 || GameManager.Instance.i == 15 || GameManager.Instance.i == 16)
+        GameManager.Instance.spriteId = Random.Range(0, 16);
+        if (GameManager.Instance.spriteId == 4 || GameManager.Instance.spriteId == 9 || GameManager.Instance.spriteId == 15 || GameManager.Instance.spriteId == 16)
         {
-            if (GameManager.Instance.i == 15)
+            if (GameManager.Instance.spriteId == 15)
             {
-                GameManager.Instance.i = 14;
+                GameManager.Instance.spriteId = 14;
             }
-            else if (GameManager.Instance.i == 16)
+            else if (GameManager.Instance.spriteId == 16)
             {
-                GameManager.Instance.i = 17;
+                GameManager.Instance.spriteId = 17;
             }
             else
             {
-                GameManager.Instance.i--;
+                GameManager.Instance.spriteId--;
             }
         }
         GameObject go = Instantiate(Balloons[balloonIndex], new Vector2(Random.Range(-4, 4), -5), Quaternion.identity);
         if (balloonIndex == 0)
         {
-            go.transform.GetChild(2).GetComponent<tk2dSprite>().spriteId = GameManager.Instance.i;
+            go.transform.GetChild(2).GetComponent<tk2dSprite>().spriteId = GameManager.Instance.spriteId;
         }
         go.transform.GetChild(1).GetComponent<tk2dSprite>().SetSprite(balloonName[colorIndex]);
         go.transform.GetChild(0).GetComponent<tk2dSprite>().SetSprite(balloonNameUpper[colorIndex]);
