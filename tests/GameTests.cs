@@ -1,4 +1,4 @@
-// A test a job of shared/JOBS.md through the example's runner, then the branches the jobs rest on.
+// Each part of the game through the example's runner, then the branches it rests on.
 using System;
 using System.IO;
 using System.Linq;
